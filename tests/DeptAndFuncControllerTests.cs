@@ -67,5 +67,17 @@ namespace DranoRen.SecurityManager.Tests
             Assert.Equal("移除功能失败,不能移除空值!", result.Message);
             Assert.Single(controller.GetFuncs());
         }
+
+        [Fact]
+        public void ModifyFuncRefusesUnknownNameAfterSuccess()
+        {
+            var controller = new FuncController();
+            controller.CreateFunc(new AuthFunction { Name = "系统" });
+
+            var result = controller.ModifyFunc(new AuthFunction { Name = "用户管理" });
+
+            Assert.False(result.Status);
+            Assert.Equal("功能:用户管理不存在!", result.Message);
+        }
     }
 }

@@ -37,5 +37,42 @@ namespace DranoRen.SecurityManager.Tests
             Assert.Equal("角色名称不能为空!", result.Message);
             Assert.Empty(controller.GetRoles());
         }
+
+        [Fact]
+        public void CreateRoleRefusesTakenNameAfterSuccess()
+        {
+            var controller = new RoleController();
+            controller.CreateRole(new AuthRole { Name = "管理员" });
+
+            var result = controller.CreateRole(new AuthRole { Name = "管理员" });
+
+            Assert.False(result.Status);
+            Assert.Equal("角色:管理员已存在,不能再创建!", result.Message);
+            Assert.Single(controller.GetRoles());
+        }
+
+        [Fact]
+        public void RemoveRoleRefusesUnknownNameAfterSuccess()
+        {
+            var controller = new RoleController();
+            controller.CreateRole(new AuthRole { Name = "管理员" });
+
+            var result = controller.RemoveRole("访客");
+
+            Assert.False(result.Status);
+            Assert.Equal("删除角色失败,角色:访客不存在!", result.Message);
+        }
+
+        [Fact]
+        public void ModifyRoleRefusesUnknownNameAfterSuccess()
+        {
+            var controller = new RoleController();
+            controller.CreateRole(new AuthRole { Name = "管理员" });
+
+            var result = controller.ModifyRole(new AuthRole { Name = "访客", Note = "只读" });
+
+            Assert.False(result.Status);
+            Assert.Equal("角色:访客不存在!", result.Message);
+        }
     }
 }

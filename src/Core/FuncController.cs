@@ -67,6 +67,11 @@ namespace DranoRen.SecurityManager.Core
                 _exeResult.Status = true;
                 _exeResult.Message = "成功更新功能:" + func.Name;
             }
+            else
+            {
+                _exeResult.Status = false;
+                _exeResult.Message = "功能:" + func.Name + "不存在!";
+            }
 
             return _exeResult;
         }

@@ -125,13 +125,17 @@ namespace DranoRen.SecurityManager.Core
         public ExecutionResult RemoveRole(string name)
         {
             AuthRole role = _authHelper.SearchRole(name);
-            // If no role has this name, nothing is deleted and the shared result is returned
-            // unchanged.
+            // If no role has this name, nothing is deleted and Status is false.
             if (role != null)
             {
                 _authHelper.DeleteRole(role);
                 _exeResult.Status = true;
                 _exeResult.Message = "成功删除角色:" + name;
+            }
+            else
+            {
+                _exeResult.Status = false;
+                _exeResult.Message = "删除角色失败,角色:" + name + "不存在!";
             }
 
             return _exeResult;
@@ -191,8 +195,7 @@ namespace DranoRen.SecurityManager.Core
             }
 
             AuthRole oRole = _authHelper.SearchRole(role.Name);
-            // A role whose name already exists is not inserted, and the result keeps its earlier
-            // values.
+            // A role whose name already exists is not inserted, and Status is false.
             if (oRole == null)
             {
                 // CreateTime is stamped here with local time, so any value the caller set is
@@ -201,6 +204,11 @@ namespace DranoRen.SecurityManager.Core
                 _authHelper.InsertRole(role);
                 _exeResult.Status = true;
                 _exeResult.Message = "成功新建角色:" + role.Name;
+            }
+            else
+            {
+                _exeResult.Status = false;
+                _exeResult.Message = "角色:" + role.Name + "已存在,不能再创建!";
             }
             return _exeResult;
         }
@@ -219,10 +227,15 @@ namespace DranoRen.SecurityManager.Core
             {
                 oRole.Name = role.Name;
                 oRole.Note = role.Note;
+                _authHelper.UpdateRole(oRole);
+                _exeResult.Status = true;
+                _exeResult.Message = "成功更新角色:" + role.Name;
             }
-            _authHelper.UpdateRole(oRole);
-            _exeResult.Status = true;
-            _exeResult.Message = "成功更新角色:" + role.Name;
+            else
+            {
+                _exeResult.Status = false;
+                _exeResult.Message = "角色:" + role.Name + "不存在!";
+            }
             return _exeResult;
         }
 
