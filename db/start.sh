@@ -8,8 +8,11 @@ bin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
 as() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
 [ "$(id -u)" = 0 ] && { mkdir -p "$data"; chown postgres "$data"; chmod 700 "$data"; }
 [ -f "$data/PG_VERSION" ] || as "$bin/initdb" -D "$data" -U postgres --auth=trust -E UTF8 >/dev/null
-as "$bin/pg_ctl" status -D "$data" >/dev/null 2>&1 ||
-  as "$bin/pg_ctl" start -w -D "$data" -l "$data/server.log" -o "-p $port -k /tmp -c listen_addresses=localhost" >/dev/null
+# 端口无应答时，上次留下的 postmaster.pid 已作废（其中的进程号可能已被别的进程占用），删去再启动。
+if ! "$bin/pg_isready" -q -h localhost -p "$port"; then
+  rm -f "$data/postmaster.pid"
+  as "$bin/pg_ctl" start -w -D "$data" -l "$data/server.log" -o "-p $port -k '' -c listen_addresses=localhost" >/dev/null
+fi
 export PGOPTIONS="-c client_min_messages=warning"
 for db in security security_test; do
   psql -h localhost -p "$port" -U postgres -tAc "select 1 from pg_database where datname='$db'" | grep -q 1 ||
