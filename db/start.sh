@@ -6,7 +6,7 @@ port=${PGPORT:-5433}
 data=${PGDATA_DIR:-/tmp/security-pgdata}
 bin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
 as() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
-[ "$(id -u)" = 0 ] && { mkdir -p "$data"; chown postgres "$data"; chmod 700 "$data"; }
+[ "$(id -u)" = 0 ] && { mkdir -p "$data"; chown -R postgres "$data"; chmod 700 "$data"; }
 [ -f "$data/PG_VERSION" ] || as "$bin/initdb" -D "$data" -U postgres --auth=trust -E UTF8 >/dev/null
 # 端口无应答时，上次留下的 postmaster.pid 已作废（其中的进程号可能已被别的进程占用），删去再启动。
 if ! "$bin/pg_isready" -q -h localhost -p "$port"; then
