@@ -57,12 +57,12 @@ namespace DranoRen.SecurityManager
         private void menu_Window_CloseOther_Click(object sender, EventArgs e)
         {
             Form activeWindow;
-            // System MDI hosts documents as MDI children of this form, so the active child and
-            // child list come from the form rather than the dock panel.
+            // System MDI hosts documents as MDI children of the form that holds the dock panel, so
+            // the active child and child list come from that MDI parent rather than the dock panel.
             if (this.DockPanel.DocumentStyle == DocumentStyle.SystemMdi)
             {
-                activeWindow = this.ActiveMdiChild;
-                Form[] mdiCHilds = this.MdiChildren;
+                activeWindow = this.MdiParent.ActiveMdiChild;
+                Form[] mdiCHilds = this.MdiParent.MdiChildren;
 
                 foreach (Form form in mdiCHilds)
                 {
@@ -94,7 +94,7 @@ namespace DranoRen.SecurityManager
         {
             if (DockPanel.DocumentStyle == DocumentStyle.SystemMdi)
             {
-                foreach (Form form in MdiChildren)
+                foreach (Form form in MdiParent.MdiChildren)
                     if (form.Text == text)
                         return form as DockContent;
 
@@ -119,7 +119,7 @@ namespace DranoRen.SecurityManager
         {
             if (this.DockPanel.DocumentStyle == DocumentStyle.SystemMdi)
             {
-                foreach (Form form in this.MdiChildren)
+                foreach (Form form in this.MdiParent.MdiChildren)
                     form.Hide();
             }
             else

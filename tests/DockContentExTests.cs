@@ -34,6 +34,29 @@ namespace DranoRen.SecurityManager.Tests
             }
         }
 
+        [Fact]
+        public void TabMenuHidesOtherAndAllDocumentsUnderSystemMdi()
+        {
+            using (var form = new Form { IsMdiContainer = true })
+            {
+                var panel = new DockPanel { DocumentStyle = DocumentStyle.SystemMdi };
+                form.Controls.Add(panel);
+                form.Show();
+                var docs = new[] { "用户", "角色", "部门" }.Select(text => new DockContentEx { Text = text }).ToArray();
+                foreach (var doc in docs)
+                {
+                    doc.Show(panel);
+                }
+
+                Click(docs[2], "除此之外全部关闭");
+                Assert.Equal(new[] { false, false, true }, docs.Select(doc => doc.Visible));
+
+                docs[0].Show(panel);
+                Click(docs[0], "关闭所有窗口");
+                Assert.DoesNotContain(docs, doc => doc.Visible);
+            }
+        }
+
         private static void Click(DockContentEx document, string text)
         {
             document.TabPageContextMenuStrip.Items.Cast<ToolStripItem>().Single(item => item.Text == text).PerformClick();

@@ -32,6 +32,19 @@ namespace DranoRen.SecurityManager.Tests
             Assert.Empty(controller.GetUsers());
         }
 
+        [Fact]
+        public void ModifyUserRefusesUnknownStaffNumber()
+        {
+            var controller = new UserController();
+            controller.CreateNewUser(NewUser("001", "张三"));
+
+            var result = controller.ModifyUser(NewUser("002", "李四"));
+
+            Assert.False(result.Status);
+            Assert.Equal("不存在此用户工号!", result.Message);
+            Assert.Equal("张三", controller.GetUsers().Single().Name);
+        }
+
         [Theory]
         [InlineData(" ", "", "", "", "员工工号不能为空!")]
         [InlineData("001", " ", "", "", "员工名姓不能为空!")]

@@ -284,8 +284,14 @@ namespace DranoRen.SecurityManager.Core
         public ExecutionResult ModifyUser(AuthUser user)
         {
             // The record is looked up by staff number, so the staff number itself cannot be
-            // changed here; the lookup result is used without a null check.
+            // changed here; an unknown staff number changes nothing and Status is false.
             var oldUser = _authHelper.SearchUserByUserId(user.UserId);
+            if (oldUser == null)
+            {
+                _exeResult.Status = false;
+                _exeResult.Message = "不存在此用户工号!";
+                return _exeResult;
+            }
 
             oldUser.IdentityCard = user.IdentityCard;
             oldUser.IsExpire = user.IsExpire;

@@ -1,4 +1,4 @@
-// 替身：代替制造商的停靠窗口库（无法获得），在普通 Windows Forms 上用 TabControl 实现，只含本项目调用的成员。
+// 替身：代替制造商的停靠窗口库（无法获得），在普通 Windows Forms 上用 TabControl（系统 MDI 样式用 MDI 子窗体）实现，只含本项目调用的成员。
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -121,6 +121,10 @@ namespace DranoRen.WinformUI.Docking
             {
                 _content.DockPanel.HidePage(Page);
             }
+            if (_content.MdiParent != null)
+            {
+                _content.Visible = false;
+            }
         }
     }
 
@@ -146,6 +150,13 @@ namespace DranoRen.WinformUI.Docking
         public void Show(DockPanel dockPanel)
         {
             DockPanel = dockPanel;
+            if (dockPanel.DocumentStyle == DocumentStyle.SystemMdi)
+            {
+                // 系统 MDI：文档是面板所在窗体（须为 MDI 容器）的 MDI 子窗体。
+                MdiParent = dockPanel.FindForm();
+                Show();
+                return;
+            }
             if (!DockHandler.Page.Controls.Contains(this))
             {
                 TopLevel = false;
