@@ -21,21 +21,21 @@ namespace DranoRen.SecurityManager
             tsmiClose.Size = new System.Drawing.Size(98, 22);
             tsmiClose.Text = "关闭";
             tsmiClose.Click += new System.EventHandler(tsmiClose_Click);
-            TabPageContextMenu.Items.AddRange((ToolStripItem[])(new ToolStripMenuItem[] { tsmiClose }));
+            TabPageContextMenu.Items.AddRange(new ToolStripItem[] { tsmiClose });
 
             ToolStripMenuItem tsmiCloseAll = new ToolStripMenuItem();
             tsmiCloseAll.Name = "cmsAll";
             tsmiCloseAll.Size = new System.Drawing.Size(98, 22);
             tsmiCloseAll.Text = "关闭所有窗口";
             tsmiCloseAll.Click += new EventHandler(menu_Window_CloseAll_Click);
-            TabPageContextMenu.Items.AddRange((ToolStripItem[])(new ToolStripMenuItem[] { tsmiCloseAll }));
+            TabPageContextMenu.Items.AddRange(new ToolStripItem[] { tsmiCloseAll });
 
             ToolStripMenuItem menu_Window_CloseOther = new ToolStripMenuItem();
             menu_Window_CloseOther.Name = "cmsAll";
             menu_Window_CloseOther.Size = new System.Drawing.Size(98, 22);
             menu_Window_CloseOther.Text = "除此之外全部关闭";
             menu_Window_CloseOther.Click += new System.EventHandler(this.menu_Window_CloseOther_Click);
-            TabPageContextMenu.Items.AddRange((ToolStripItem[])(new ToolStripMenuItem[] { menu_Window_CloseOther }));
+            TabPageContextMenu.Items.AddRange(new ToolStripItem[] { menu_Window_CloseOther });
 
             TabPageContextMenu.Name = "tsmiClose";
             TabPageContextMenu.Size = new System.Drawing.Size(99, 26);
@@ -62,9 +62,8 @@ namespace DranoRen.SecurityManager
             if (this.DockPanel.DocumentStyle == DocumentStyle.SystemMdi)
             {
                 activeWindow = this.MdiParent.ActiveMdiChild;
-                Form[] mdiCHilds = this.MdiParent.MdiChildren;
 
-                foreach (Form form in mdiCHilds)
+                foreach (Form form in this.MdiParent.MdiChildren)
                 {
                     // A null active child never equals a form, so with no active child all
                     // children are hidden.
