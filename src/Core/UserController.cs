@@ -117,8 +117,7 @@ namespace DranoRen.SecurityManager.Core
         {
             var users = _authHelper.SearchUsers();
             // Filters in memory after loading every user; the match is exact and case-sensitive.
-            var user = users.Where(v => v.Name.Equals(userName)).ToList();
-            return user;
+            return users.Where(v => v.Name.Equals(userName)).ToList();
         }
 
         /// <summary>
@@ -323,8 +322,7 @@ namespace DranoRen.SecurityManager.Core
         public AuthUser GetUser(string userId)
         {
             // Returns null when no user has this staff number.
-            var user = _authHelper.SearchUserByUserId(userId);
-            return user;
+            return _authHelper.SearchUserByUserId(userId);
         }
     }
 }
