@@ -15,11 +15,7 @@ namespace DranoRen.SecurityManager.Tests
                 var panel = new DockPanel { Dock = DockStyle.Fill };
                 form.Controls.Add(panel);
                 form.Show();
-                var docs = new[] { "用户", "角色", "部门" }.Select(text => new DockContentEx { Text = text }).ToArray();
-                foreach (var doc in docs)
-                {
-                    doc.Show(panel);
-                }
+                var docs = ShowDocuments(panel);
 
                 Click(docs[0], "关闭");
                 Assert.Equal(new[] { docs[1], docs[2] }, panel.Documents);
@@ -42,11 +38,7 @@ namespace DranoRen.SecurityManager.Tests
                 var panel = new DockPanel { DocumentStyle = DocumentStyle.SystemMdi };
                 form.Controls.Add(panel);
                 form.Show();
-                var docs = new[] { "用户", "角色", "部门" }.Select(text => new DockContentEx { Text = text }).ToArray();
-                foreach (var doc in docs)
-                {
-                    doc.Show(panel);
-                }
+                var docs = ShowDocuments(panel);
 
                 Click(docs[2], "除此之外全部关闭");
                 Assert.Equal(new[] { false, false, true }, docs.Select(doc => doc.Visible));
@@ -55,6 +47,16 @@ namespace DranoRen.SecurityManager.Tests
                 Click(docs[0], "关闭所有窗口");
                 Assert.DoesNotContain(docs, doc => doc.Visible);
             }
+        }
+
+        private static DockContentEx[] ShowDocuments(DockPanel panel)
+        {
+            var docs = new[] { "用户", "角色", "部门" }.Select(text => new DockContentEx { Text = text }).ToArray();
+            foreach (var doc in docs)
+            {
+                doc.Show(panel);
+            }
+            return docs;
         }
 
         private static void Click(DockContentEx document, string text)
